@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using GameNetcodeStuff;
 using UnityEngine;
 
@@ -93,12 +94,13 @@ namespace TelviTor
         private void Update()
         {
             Vector3 position = transform.position;
+            List<Component> targets = WeaponTargets.Living(shooter);
             velocity.y -= weapon.projectileGravity * Gravity * Time.deltaTime;
             if (weapon.trackingRange > 0f && weapon.trackingStrength > 0f)
             {
                 Component nearest = null;
                 float nearestDistance = weapon.trackingRange;
-                foreach (Component target in WeaponTargets.Living(shooter))
+                foreach (Component target in targets)
                 {
                     float distance = Vector3.Distance(target.transform.position, position);
                     if (distance <= nearestDistance)
@@ -117,7 +119,7 @@ namespace TelviTor
 
             // The whole of this frame's path is checked, so a fast projectile cannot pass through a target.
             Vector3 step = velocity * Time.deltaTime;
-            foreach (Component target in WeaponTargets.Living(shooter))
+            foreach (Component target in targets)
             {
                 float share = Math.Max(0f, Math.Min(1f, Vector3.Dot(target.transform.position - position, step) / Vector3.Dot(step, step)));
                 Vector3 point = position + step * share;
