@@ -96,7 +96,7 @@ namespace TelviTor
         /// </summary>
         private void Awake()
         {
-            Logger.LogInfo($"TelviTor has started loading!");
+            Logger.LogInfo("TelviTor has started loading!");
 
             // ---------------- Config ----------------
             int weaponSpawnWeight = ReadWeaponSpawnWeight();
@@ -662,7 +662,7 @@ namespace TelviTor
 
             // This log line only appears when every load and registration above succeeded, so its
             // absence points to an exception earlier in Awake.
-            Logger.LogInfo($"TelviTor finished loading!");
+            Logger.LogInfo("TelviTor finished loading!");
         }
     }
 }
