@@ -155,8 +155,8 @@ namespace TelviTor
             // spawned helmet carries it. This must happen before the prefab is registered as a
             // network prefab.
             DamageModifierComponent katzenHelmetModifier = katzenHelmetScrapItem.spawnPrefab.AddComponent<DamageModifierComponent>();
-            // This is a multiplier, unlike the shield's flat value. With 0.3, a hit of 50 becomes
-            // 15 or 35, depending on how DamageModifierComponent applies it.
+            // This is a multiplier, unlike the shield's flat value: the helmet takes 0.3 of each
+            // hit away, so a hit of 50 becomes 35.
             katzenHelmetModifier.damageReductionMultiplier = 0.3f;
 
             FlatDamageModifierComponent medievalShieldModifier = medievalShieldScrapItem.spawnPrefab.AddComponent<FlatDamageModifierComponent>();
